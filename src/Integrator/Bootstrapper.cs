@@ -86,6 +86,7 @@ namespace Integrator
         public static IContainer BuildRootContainer()
         {
             var builder = new ContainerBuilder();
+            builder.RegisterModule<LogRequestModule>();
 
             builder.Register(s => new FileKeyValueStorageFactory(FileName.AppData))
                 .As<IKeyValueStorageFactory>()                
