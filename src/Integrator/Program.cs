@@ -47,7 +47,7 @@ namespace Integrator
             public string PartnerApiAddress { get; set; }
 
             [Option("tel", Required = false)]
-            public string ParnerTel { get; set; }
+            public string PartnerTel { get; set; }
             [Option("accesscode", Required = false)]
             public string AccessCode { get; set; }
 
@@ -148,7 +148,7 @@ namespace Integrator
             UcEnvironment.PartnerUser = opts.PartnerUser;
             UcEnvironment.PartnerPreviousUser = opts.PartnerPreviousUser;
             UcEnvironment.PartnerApiAddress = opts.PartnerApiAddress;
-            UcEnvironment.PartnerTel = opts.ParnerTel;
+            UcEnvironment.PartnerTel = opts.PartnerTel;
             UcEnvironment.ProductCodeOverride = opts.AccessCode;
             UcEnvironment.Verbose = opts.Verbose;
             UcEnvironment.NewAccessCode = opts.NewAccessCode;
