@@ -66,7 +66,7 @@ namespace Integrator
 
             private string GetPrefix()
             {
-                return new string(Convert.ToChar("-"), (_depth + 1) * 2);
+                return new string('-', (_depth + 1) * 2);
             }
 
             private void RegistrationOnPreparing(object sender, PreparingEventArgs preparingEventArgs)

@@ -171,7 +171,7 @@ namespace Integrator
                 appDirName.ChangeKey("UC.Static.Resources.resources")
             };
 
-            brandings.AddRange(resourceDllList.Select(s => new OptimizedResourceBranding(s)).Cast<IBranding>());
+            brandings.AddRange(resourceDllList.Select(s => new OptimizedResourceBranding(s)));
             
             var appinfoFile = appDirName.ChangeKey("application.info");
             var content = appinfoFile.ReadAllTextIfExists();
