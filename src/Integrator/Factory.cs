@@ -64,12 +64,9 @@ namespace Integrator
         public IFragmentPresenter[] CreateFragmentPresenters(IViewPresenter parent, Type fragmentType)
         {
             return _fragmentPresenters.Where(w => w.Item1.IsAssignableFrom(fragmentType))
-                .Select(s =>
-                {
-                    var parms = new Parameter[] {new TypedParameter(typeof(IViewPresenter), parent)};
-                    var newInstance = _lifetimeScope.Resolve(s.Item2, parms);
-                    return (IFragmentPresenter) newInstance;
-                }).ToArray();
+                .Select(s => (IFragmentPresenter) _lifetimeScope.Resolve(s.Item2,
+                    new TypedParameter(typeof(IViewPresenter), parent)))
+                .ToArray();
         }
 
         public IFragment CreateConfigFragment(ConfigFragmentType configElementType)
@@ -79,9 +76,7 @@ namespace Integrator
 
         public ICrmAddin CreateCrmAddin(Type addinType, string id)
         {
-            var result = (ICrmAddin)_lifetimeScope.Resolve(addinType, new NamedParameter("id", id));
-
-            return result;
+            return (ICrmAddin)_lifetimeScope.Resolve(addinType, new NamedParameter("id", id));
         }
 
         public ICrmAddin CreateLegacyCrmAddin(CrmAddinType infoType, string addinId)

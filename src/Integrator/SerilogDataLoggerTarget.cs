@@ -19,11 +19,9 @@ namespace Integrator
         private static Serilog.Core.Logger CreateLogger(string key)
         {
             var fileName = FileName.Temp.ChangeKey(key).ToPathString();
-            var result = new LoggerConfiguration().WriteTo.File(fileName, LogEventLevel.Verbose,
+            return new LoggerConfiguration().WriteTo.File(fileName, LogEventLevel.Verbose,
                 "{Message}{NewLine}", fileSizeLimitBytes: 1073741824,
                 flushToDiskInterval: TimeSpan.FromSeconds(3)).MinimumLevel.Verbose().CreateLogger();
-
-            return result;
         }
 
         public void ProcessDataLogEntry(DataLogEntry e)
